@@ -210,9 +210,7 @@ namespace gadgetControlsLibrary
         }
         public void hideMenu()
         {
-            // The cursor is converted to this strip's coordinates but tested against the parent's
-            // client rectangle, so the result depends on the strip's offset inside the parent.
-            Point mouseLocation = this.PointToClient(Cursor.Position);
+            Point mouseLocation = this.Parent.PointToClient(Cursor.Position);
             if(!this.Parent.ClientRectangle.Contains(mouseLocation))
                 this.Visible = false;
         }
@@ -270,12 +268,16 @@ namespace gadgetControlsLibrary
         public event EventHandler altSizeClicked;
         private void pictureBoxAltSize_Click(object sender, EventArgs e)
         {
+            if (altSizeClicked != null)
+                altSizeClicked(this,new EventArgs());
         }
         private void pictureBoxAltSize_MouseEnter(object sender, EventArgs e)
         {
+            this.pictureBoxAltSize.Image = Resources.smallerOn;
         }
         private void pictureBoxAltSize_MouseLeave(object sender, EventArgs e)
         {
+            this.pictureBoxAltSize.Image = Resources.smallerOff;
         }
         #endregion
         #region - - - - - - MOVE - - - - - -
