@@ -310,6 +310,8 @@ namespace gadgetControlsLibrary
             Image fromScreenImg = new Bitmap(this.Parent.Size.Width - pictureBoxClose.Size.Width - 1,this.Parent.Size.Height,fromScreen);
             Graphics toImg = Graphics.FromImage(fromScreenImg);
             toImg.CopyFromScreen(this.Parent.Location.X,this.Parent.Location.Y,0,0,new Size(this.Parent.Size.Width - pictureBoxClose.Size.Width - 1,this.Parent.Size.Height));
+            toImg.Dispose();
+            fromScreen.Dispose();
  
             int thumbWidth = this.Parent.Size.Width;
             int thumbHeight= this.Parent.Size.Height;
@@ -346,19 +348,19 @@ namespace gadgetControlsLibrary
             if(!isFlyout)
             {
                 // Keeps a dialog of the given width, opening left of the anchor, from running past
-                // the screen's left edge; the bottom test uses working-area height, which excludes
-                // the taskbar.
+                // the screen's left edge; the bottom test uses the working area's bottom edge, which
+                // excludes the taskbar.
                 if(x - dialogWidth + (thumbWidth/2) < currentScreen.Bounds.X)
                     x = currentScreen.Bounds.X + dialogWidth - (thumbWidth/2);
-                if(y + (thumbHeight/2) + dialogHeight > currentScreen.WorkingArea.Height)
-                    y = currentScreen.WorkingArea.Height - (thumbHeight/2) - dialogHeight;
+                if(y + (thumbHeight/2) + dialogHeight > currentScreen.WorkingArea.Bottom)
+                    y = currentScreen.WorkingArea.Bottom - (thumbHeight/2) - dialogHeight;
             }
             else
             {
                 if(x - dialogWidth < currentScreen.Bounds.X)
                     x = currentScreen.Bounds.X + dialogWidth;
-                if(y + dialogHeight > currentScreen.WorkingArea.Height)
-                    y = currentScreen.WorkingArea.Height - dialogHeight;
+                if(y + dialogHeight > currentScreen.WorkingArea.Bottom)
+                    y = currentScreen.WorkingArea.Bottom - dialogHeight;
             }
             this.Parent.Location = new Point(x,y);
             this.Parent.Size = new Size(thumbWidth,thumbHeight);
@@ -380,7 +382,10 @@ namespace gadgetControlsLibrary
         }
         public void maximizeForm(bool isFlyout)
         {
+            Image thumbnail = this.Parent.BackgroundImage;
             this.Parent.BackgroundImage = this.savedBackgroundImage;
+            if(thumbnail != null && thumbnail != this.savedBackgroundImage)
+                thumbnail.Dispose();
             this.Parent.Location = new Point(this.savedLocation.X,this.savedLocation.Y);
             this.Parent.Size = new Size(this.savedSize.Width,this.savedSize.Height);
             foreach(Control ctrl in this.Parent.Controls)
@@ -424,9 +429,9 @@ namespace gadgetControlsLibrary
             // Positions at or past the combined extent are pulled back inside so a saved location
             // from a lost monitor stays reachable.
             if(X >= totalWidth)
-                X = totalWidth - this.Height;
+                X = totalWidth - this.Parent.Width;
             if(Y >= totalHeight)
-                Y = totalHeight - this.Width;
+                Y = totalHeight - this.Parent.Height;
             this.Parent.Location = new Point(X,Y);
         }
         #endregion

@@ -210,7 +210,7 @@ namespace gadgetControlsLibrary.Tests
             int width = Screen.AllScreens.Sum(s => s.WorkingArea.Width);
             int height = Screen.AllScreens.Max(s => s.WorkingArea.Height);
             strip.setLocation(width + 10, height);
-            Assert.Equal(new Point(width - strip.Height, height - strip.Width), form.Location);
+            Assert.Equal(new Point(width - form.Width, height - form.Height), form.Location);
         }
     }
 }
