@@ -317,7 +317,7 @@ namespace gadgetControlsLibrary
             int thumbHeight= this.Parent.Size.Height;
             if(!isFlyout)
             {
-                aspectRatio = (double)this.Parent.Size.Width / (double)this.Parent.Size.Height;
+                aspectRatio = (double)this.Parent.Size.Width / this.Parent.Size.Height;
                 // Non-flyout thumbnails are fixed at 60 pixels tall with the width kept to aspect;
                 // for example a 300x200 parent gives 1.5 * 60 = 90, so 90x60.
                 thumbWidth = Convert.ToInt32(Math.Round(60.0 * aspectRatio,1));
@@ -386,8 +386,8 @@ namespace gadgetControlsLibrary
             this.Parent.BackgroundImage = this.savedBackgroundImage;
             if(thumbnail != null && thumbnail != this.savedBackgroundImage)
                 thumbnail.Dispose();
-            this.Parent.Location = new Point(this.savedLocation.X,this.savedLocation.Y);
-            this.Parent.Size = new Size(this.savedSize.Width,this.savedSize.Height);
+            this.Parent.Location = this.savedLocation;
+            this.Parent.Size = this.savedSize;
             foreach(Control ctrl in this.Parent.Controls)
             {
                 if(!isFlyout)
